@@ -1,0 +1,28 @@
+using FendaVia.Em2s;
+using FendaVia.Em2s.Configuration;
+using System.Runtime.Serialization;
+
+namespace FendaVia.Influx.GlobalControl;
+/// <summary>
+/// Modalità di funzionamento
+/// </summary>
+[DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+[LocalizableDisplayName(typeof(EntitiesResources), "GlobalControlModelPumpGroupSettingMode")]
+public class GlobalControlModelPumpGroupSettingMode : GlobalControlModelCondition
+{
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    public GlobalControlModelPumpGroupSettingMode()
+    {
+
+    }
+
+    /// <summary>
+    /// Modalità di funzionamento
+    /// </summary>
+    [DataMember]
+    [ConfigurationPersistable]
+    [LocalizableDisplayName(typeof(EntitiesResources), "Mode")]
+    public PumpGroupRegulatorOperatingMode Mode { get; set; }
+}

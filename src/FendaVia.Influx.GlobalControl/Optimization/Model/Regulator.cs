@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+
+namespace FendaVia.Influx.GlobalControl.Optimization.Model
+{
+    [DataContract(Name = "Regulator", Namespace = "http://schemas.fendavia.com/influx/optimization/1.0.0")]
+    public abstract class Regulator : Link
+    {
+        protected Regulator()
+        {
+            MaximumFlowCapacity = 10.0;
+            MinimumFlowCapacity = 0.0;
+            DiscreteFlows = new List<double>();
+        }
+
+        [DataMember]
+        public double MaximumFlowCapacity { get; set; }
+
+        [DataMember]
+        public double MinimumFlowCapacity { get; set; }
+
+        [DataMember]
+        public List<double> DiscreteFlows { get; set; }
+    }
+}

@@ -1,0 +1,46 @@
+using FendaVia.Em2s.TimeSeries;
+
+namespace FendaVia.Influx.GlobalControl.Execution
+{
+	internal class RegulatorSetPoint
+	{
+		public RegulatorSetPoint(Regulator regulator)
+		{
+			this.InnerRegulator = regulator;
+		}
+
+		public Regulator InnerRegulator { get; set; }
+
+		public double? ControlFlowValue { get; set; }
+
+		public DataSample<double>[] ControlFlowDataSamples { get; set; }
+
+		public double? ControlDownstreamWaterLevelValue { get; set; }
+
+		public double? ControlUpstreamWaterLevelValue { get; set; }
+
+		public virtual bool ValuesAreEquals(RegulatorSetPoint obj)
+		{
+			// Valeurs simples
+			if (this.ControlFlowValue != obj.ControlFlowValue ||
+					this.ControlDownstreamWaterLevelValue != obj.ControlDownstreamWaterLevelValue ||
+					this.ControlUpstreamWaterLevelValue != obj.ControlUpstreamWaterLevelValue)
+			{
+				return false;
+			}
+
+			// Comparaison de scénario
+			if ((this.ControlFlowDataSamples == null && obj.ControlFlowDataSamples != null) || ((this.ControlFlowDataSamples != null && obj.ControlFlowDataSamples == null)))
+			{
+				return false;
+			}
+			else if (this.ControlFlowDataSamples != null && obj.ControlFlowDataSamples != null
+					&& this.ControlFlowDataSamples.Length != obj.ControlFlowDataSamples.Length)
+			{
+				return false;
+			}
+
+			return true;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+namespace FendaVia.Influx.GlobalControl.Optimization.Engine
+{
+    public interface IRunModelOutputWriter
+    {
+        void WriteDomainData(ExecutableModel model, string headerText);
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace FendaVia.Influx.GlobalControl.Optimization.Engine
+{
+    public interface IOptimizationModel
+    {
+        public TimeSpan RoutingTimeStep { get; }
+    }
+}
