@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using FendaVia.Influx.Core.Model.GlobalControl;
 
 namespace FendaVia.Influx.GlobalControl;
 

@@ -444,6 +444,15 @@ namespace FendaVia.Influx.GlobalControl {
         }
         
         /// <summary>
+        ///   Recherche une chaîne localisée semblable à Global Control Model Condition.
+        /// </summary>
+        internal static string GlobalControlModelCondition {
+            get {
+                return ResourceManager.GetString("GlobalControlModelCondition", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Recherche une chaîne localisée semblable à Gate Setting.
         /// </summary>
         internal static string GlobalControlModelGateSetting {

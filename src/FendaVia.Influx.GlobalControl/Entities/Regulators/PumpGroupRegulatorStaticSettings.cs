@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization;
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
-using FendaVia.Em2s.TimeSeries;
 using FendaVia.Influx.TimeSeries;
 
 namespace FendaVia.Influx.GlobalControl;

@@ -1,6 +1,5 @@
 namespace FendaVia.Influx.GlobalControl.Optimization.Engine
 {
-    using FendaVia.Em2s;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;

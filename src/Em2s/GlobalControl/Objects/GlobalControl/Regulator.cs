@@ -225,6 +225,10 @@ public abstract partial class Regulator : PlantEntity
 
     protected abstract Dictionary<Guid, int> CreateModeValueDictionary();
 
+    protected abstract void PopulateControllerTab(EntityDetails details, bool hasCollectionSystemAncestor);
+
+    protected abstract void PopulateEquipmentTab(ClientCompositionContext context, EntityDetails details);
+
     public virtual bool TryGetControlTimeSeriesById(Guid id, out ScalarTimeSeries timeSeries)
     {
         if(ControlUpstreamWaterLevelTimeSeries.Id == id)

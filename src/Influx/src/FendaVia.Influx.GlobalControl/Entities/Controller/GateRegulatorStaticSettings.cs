@@ -3,8 +3,6 @@ using FendaVia.Em2s.Configuration;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
-using FendaVia.Influx.Entities.InletOutlet;
-using FendaVia.Influx.Execution;
 using FendaVia.Influx.TimeSeries;
 
 namespace FendaVia.Influx.GlobalControl

@@ -1,10 +1,8 @@
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
 using FendaVia.Em2s.Core.Common.Diagnostics;
-using FendaVia.Em2s.Diagnostics;
 using FendaVia.Em2s.Hierarchy;
 using FendaVia.Em2s.TimeSeries;
-using FendaVia.Influx.Client;
 using FendaVia.Influx.Entities;
 using FendaVia.Influx.Execution;
 using FendaVia.Influx.GlobalControl.Execution;

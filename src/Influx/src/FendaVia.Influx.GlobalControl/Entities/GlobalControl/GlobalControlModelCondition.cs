@@ -1,6 +1,5 @@
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
-using FendaVia.Em2s.Core.Common.Diagnostics;
 using FendaVia.Em2s.Diagnostics;
 using FendaVia.Em2s.TimeSeries;
 using System;
