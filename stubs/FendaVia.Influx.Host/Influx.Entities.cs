@@ -24,8 +24,23 @@ namespace FendaVia.Influx
 
         public void SetAttachedProperty<T>(T value) where T : class => attachedProperties[typeof(T)] = value;
 
-        /// <summary>Host entry: the entity is being saved.</summary>
-        public void SaveInfluxEntity(IInfluxEntitySaveChangesContext context) => OnSaveInfluxEntity(context);
+        /// <summary>Host entry: the entity is being saved; series it created without a name get the name of their reference.</summary>
+        public void SaveInfluxEntity(IInfluxEntitySaveChangesContext context)
+        {
+            OnSaveInfluxEntity(context);
+            for (var type = GetType(); type != null; type = type.BaseType)
+            {
+                foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                                             .Where(p => p.PropertyType == typeof(ScalarTimeSeriesReference)))
+                {
+                    var timeSeries = ((ScalarTimeSeriesReference)property.GetValue(this))?.Instance;
+                    if (timeSeries != null && timeSeries.Name == null)
+                    {
+                        timeSeries.Name = $"{Name} {property.Name.Replace("Reference", string.Empty)}";
+                    }
+                }
+            }
+        }
 
         /// <summary>Host entry: validates the entity, then every nested validatable object of its data members.</summary>
         public void Validate(IObjectValidationContext context)
