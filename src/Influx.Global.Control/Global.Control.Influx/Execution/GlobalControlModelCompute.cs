@@ -153,7 +153,7 @@ namespace FendaVia.Influx.GlobalControl.Execution
                                                              .Select(v => InfluxDataSampleHelper.CreateRaw(v.Time, v.Value)).ToArray();
 
 
-                if (regulator.Regulator is GateRegulator)
+                if (regulator.Regulator is FendaVia.Influx.GlobalControl.GateRegulator)
                 {
                     ((GateRegulatorSetpoint)setPoint).OperatingMode = GateRegulatorOperatingMode.ControlFlow;
                 }

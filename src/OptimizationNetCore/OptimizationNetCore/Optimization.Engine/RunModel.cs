@@ -184,7 +184,7 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
                     double flowSetPointValue = flow;
 
                     DateTime ttime = time + regulator.TransfertTimeToRegulationNode;
-                    double error = this.regulationNode.FinalDeltaFlow.GetValue(ttime).Value;
+                    double error = domain.RootNode.FinalDeltaFlow.GetValue(ttime).Value;
 
                     if ((positiveRouting && error > this.computePrecision) || (!positiveRouting && error < -this.computePrecision))
                     {
