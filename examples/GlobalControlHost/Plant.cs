@@ -76,7 +76,8 @@ public sealed class Plant
             StaticSettings = new GateRegulatorStaticSettings { Name = "G1 static settings", ControlPositionPercentTimeSeries = Series("G1 position setting", 50) },
         };
 
-        var pumps = new PumpGroup { Name = "Pump group P1", FlowTimeSeries = Series("P1 flow", 3), UpstreamLevelTimeSeries = Series("P1 upstream level", 2.1), DownstreamLevelTimeSeries = Series("P1 downstream level", 4.5) };
+        var station = new PumpingStation { Name = "Pump station PS1", Parent = plant.CollectionSystem };
+        var pumps = new PumpGroup { Name = "Pump group P1", Parent = station, FlowTimeSeries = Series("P1 flow", 3), UpstreamLevelTimeSeries = Series("P1 upstream level", 2.1), DownstreamLevelTimeSeries = Series("P1 downstream level", 4.5) };
         plant.PumpGroup = new PumpGroupRegulator
         {
             Name = "Pump group regulator P1",
@@ -133,7 +134,7 @@ public sealed class Plant
         return plant;
     }
 
-    public IEnumerable<InfluxEntity> Entities => new InfluxEntity[] { State, CollectionSystem.WeatherContext as WeatherContext, CollectionSystem, Gate.Gate, Gate.StaticSettings, Gate, PumpGroup.PumpGroup, PumpGroup.StaticSettings, PumpGroup, Optimization, Model };
+    public IEnumerable<InfluxEntity> Entities => new InfluxEntity[] { State, CollectionSystem.WeatherContext as WeatherContext, CollectionSystem, Gate.Gate, Gate.StaticSettings, Gate, PumpGroup.PumpGroup.Parent as PumpingStation, PumpGroup.PumpGroup, PumpGroup.StaticSettings, PumpGroup, Optimization, Model };
 
     /// <summary>The host's validation of every entity of the plant.</summary>
     public IReadOnlyList<ObjectValidationError> Validate()

@@ -38,8 +38,6 @@ namespace FendaVia.Em2s.TimeSeries
         public bool IsValidated { get; init; }
 
         public DataSampleQuality Quality { get; init; }
-
-        public override string ToString() => IsMissing ? $"{Time:o}=missing" : $"{Time:o}={Value}";
     }
 
     public static class DataSampleExtensions
