@@ -1,6 +1,5 @@
 // Stand-in of the FendaVia Influx host platform (not the real one): configuration references,
 // collections and validation helpers that the Global Control module calls.
-using System.Reflection;
 using System.Runtime.Serialization;
 using FendaVia.Em2s.TimeSeries;
 
@@ -72,17 +71,14 @@ namespace FendaVia.Em2s.Configuration
 
         private static string FindPropertyName(object owner, IEntityReference reference)
         {
-            for (var type = owner.GetType(); type != null; type = type.BaseType)
+            var property = owner.GetType().GetAllInstanceProperties()
+                                .FirstOrDefault(p => p.GetIndexParameters().Length == 0 && ReferenceEquals(p.GetValue(owner), reference));
+            if (property == null)
             {
-                var property = type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                                   .FirstOrDefault(p => p.GetIndexParameters().Length == 0 && ReferenceEquals(p.GetValue(owner), reference));
-                if (property != null)
-                {
-                    return property.Name.EndsWith("Reference", StringComparison.Ordinal) ? property.Name[..^"Reference".Length] : property.Name;
-                }
+                return reference.GetType().Name;
             }
 
-            return reference.GetType().Name;
+            return property.Name.EndsWith("Reference", StringComparison.Ordinal) ? property.Name[..^"Reference".Length] : property.Name;
         }
     }
 

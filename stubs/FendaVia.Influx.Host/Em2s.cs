@@ -163,6 +163,21 @@ namespace FendaVia.Em2s
         public static DateTime RoundDate(this DateTime time, TimeSpan step) => new DateTime(time.Ticks - time.Ticks % step.Ticks, time.Kind);
     }
 
+    public static class TypePropertiesExtensions
+    {
+        /// <summary>The instance properties of the type and of its base types, private ones included.</summary>
+        public static IEnumerable<PropertyInfo> GetAllInstanceProperties(this Type type)
+        {
+            for (; type != null; type = type.BaseType)
+            {
+                foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    yield return property;
+                }
+            }
+        }
+    }
+
     public static class StringHelper
     {
         public static string FormatCurrentCulture(string format, params object[] args) => string.Format(CultureInfo.CurrentCulture, format, args);

@@ -103,32 +103,41 @@ namespace FendaVia.Influx.Client
         }
     }
 
-    public class EntityDetailsSection : IUIElementContent
+    /// <summary>An element of the page whose content is set by what is created in it.</summary>
+    public abstract class UIElementContent : IUIElementContent
     {
-        public EntityDetailsSection(IClientCompositionContext context, string name)
+        protected UIElementContent(IClientCompositionContext context)
         {
             Context = context;
-            Name = name;
         }
 
         public IClientCompositionContext Context { get; }
 
-        public string Name { get; }
-
         public object Content { get; set; }
-
-        public StackPanel CreateStackPanel()
-        {
-            var stackPanel = new StackPanel(Context);
-            Content = stackPanel;
-            return stackPanel;
-        }
 
         public Chart CreateChart()
         {
             var chart = new Chart();
             Content = chart;
             return chart;
+        }
+    }
+
+    public class EntityDetailsSection : UIElementContent
+    {
+        public EntityDetailsSection(IClientCompositionContext context, string name)
+            : base(context)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+
+        public StackPanel CreateStackPanel()
+        {
+            var stackPanel = new StackPanel(Context);
+            Content = stackPanel;
+            return stackPanel;
         }
     }
 
@@ -167,33 +176,22 @@ namespace FendaVia.Influx.Client
         }
     }
 
-    public class Panel : IUIElementContent
+    public class Panel : UIElementContent
     {
         public Panel(IClientCompositionContext context, WidgetDisplayConfigurationSize size)
+            : base(context)
         {
-            Context = context;
             Size = size;
         }
-
-        public IClientCompositionContext Context { get; }
 
         public WidgetDisplayConfigurationSize Size { get; }
 
         public bool Fill { get; private set; }
 
-        public object Content { get; set; }
-
         public Panel WithFill()
         {
             Fill = true;
             return this;
-        }
-
-        public Chart CreateChart()
-        {
-            var chart = new Chart();
-            Content = chart;
-            return chart;
         }
 
         public TextListWidget CreateTextListWidget(IEnumerable<ScalarTimeSeries> timeSeries)

@@ -28,16 +28,12 @@ namespace FendaVia.Influx
         public void SaveInfluxEntity(IInfluxEntitySaveChangesContext context)
         {
             OnSaveInfluxEntity(context);
-            for (var type = GetType(); type != null; type = type.BaseType)
+            foreach (var property in GetType().GetAllInstanceProperties().Where(p => p.PropertyType == typeof(ScalarTimeSeriesReference)))
             {
-                foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                                             .Where(p => p.PropertyType == typeof(ScalarTimeSeriesReference)))
+                var timeSeries = ((ScalarTimeSeriesReference)property.GetValue(this))?.Instance;
+                if (timeSeries != null && timeSeries.Name == null)
                 {
-                    var timeSeries = ((ScalarTimeSeriesReference)property.GetValue(this))?.Instance;
-                    if (timeSeries != null && timeSeries.Name == null)
-                    {
-                        timeSeries.Name = $"{Name} {property.Name.Replace("Reference", string.Empty)}";
-                    }
+                    timeSeries.Name = $"{Name} {property.Name.Replace("Reference", string.Empty)}";
                 }
             }
         }
@@ -85,18 +81,15 @@ namespace FendaVia.Influx
 
         private static void ValidateNested(object owner, IObjectValidationContext context)
         {
-            for (var type = owner.GetType(); type != null; type = type.BaseType)
+            var members = owner.GetType().GetAllInstanceProperties()
+                               .Where(p => p.GetCustomAttribute<DataMemberAttribute>() != null && p.GetIndexParameters().Length == 0);
+            foreach (var value in members.Select(p => p.GetValue(owner)))
             {
-                var members = type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                                  .Where(p => p.GetCustomAttribute<DataMemberAttribute>() != null && p.GetIndexParameters().Length == 0);
-                foreach (var value in members.Select(p => p.GetValue(owner)))
+                var items = value is IEnumerable enumerable and not string ? enumerable.Cast<object>() : new[] { value };
+                foreach (var item in items.Where(i => i != null && i is not EntityBase && i is not IEntityReference && !i.GetType().IsPrimitive && i is not string))
                 {
-                    var items = value is IEnumerable enumerable and not string ? enumerable.Cast<object>() : new[] { value };
-                    foreach (var item in items.Where(i => i != null && i is not EntityBase && i is not IEntityReference && !i.GetType().IsPrimitive && i is not string))
-                    {
-                        (item as IContextualValidatableObject)?.Validate(context);
-                        ValidateNested(item, context);
-                    }
+                    (item as IContextualValidatableObject)?.Validate(context);
+                    ValidateNested(item, context);
                 }
             }
         }
