@@ -110,7 +110,7 @@ namespace FendaVia.Influx.GlobalControl.Execution
 
 				if (lv2Pass.EfficiencyRatioTimeSeries != null)
 				{
-					regulator.EfficiencyRatio = lv2Pass.EfficiencyRatioTimeSeries.GetValidDataSample(startInfo.StartTime).Value;
+					regulator.EfficiencyRatio = lv2Pass.EfficiencyRatioTimeSeries.GetValidDataSample(startInfo.StartTime)?.Value ?? regulator.EfficiencyRatio;
 				}
 
 				if (lv2Pass.Regulator.SystemAvailableTimeSeries != null)

@@ -80,6 +80,11 @@ public class GlobalControlModelRunTests
         Assert.Equal(TimeSpan.FromHours(1), execution.Forecast);
         Assert.Contains("GATE.FlowSetPoint", File.ReadAllText(Path.Combine(execution.RunDirectory, "Optimization.csv")));
         Assert.Equal(0, Value(plant.Optimization.FaultTimeSeries, start));
+
+        // A triggered run writes flow setpoints that changed only in value.
+        plant.Optimization.Output.TargetFlowTimeSeries = Plant.Series("Lower target flow", 6);
+        plant.Model.Execute(Context(plant, Now, periodic: false));
+        Assert.Equal(2, SetpointDispatches(plant));
     }
 
     [Fact]

@@ -43,6 +43,10 @@ public class OptimizationTests
 
         // 5 capped to 10 x 0.5, snapped to the discrete flow 6 in regulator units, back to 6 x 0.5.
         Assert.Equal(new[] { ("PD", 3.0) }, FirstSetpoints(Run(model)));
+
+        // A ratio series without a valid sample at the start keeps the full capacity.
+        model.Regulators.Single().EfficiencyRatioTimeSeries = Plant.Series("PD ratio without sample");
+        Assert.Equal(new[] { ("PD", 6.0) }, FirstSetpoints(Run(model)));
     }
 
     [Fact]

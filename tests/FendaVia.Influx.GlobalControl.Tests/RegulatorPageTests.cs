@@ -1,3 +1,4 @@
+using FendaVia.Em2s.TimeSeries;
 using FendaVia.Influx.Client;
 using FendaVia.Influx.Entities;
 using FendaVia.Influx.GlobalControl.Host;
@@ -26,6 +27,7 @@ public class RegulatorPageTests
         Assert.Equal(regulator.FaultTimeSeries.Id, widget.FaultTimeSeries.TimeSeriesId);
         Assert.Equal(new[] { "Position", "Flow", "Operating Mode Operating Mode", "Rain" }, chart.Groups.Select(g => g.Name));
         Assert.Equal("Rain gauge", chart.Groups[3].Series.Single().LegendStyleFormat);
+        Assert.Equal(new ITimeSeriesBase[] { regulator.Gate.GatePositionTimeSeries, regulator.ControlPositionPercentTimeSeries, regulator.StaticSettings.ControlPositionPercentTimeSeries }, chart.Groups[0].Series.Select(s => s.TimeSeries));
         Assert.Equal(new[] { "Flow", "Upstream Level", "Downstream Level", "Position" }, ((Chart)details.Sections[2].Content).Groups.Select(g => g.Name));
         var controlChart = (Chart)((StackPanel)details.Sections[0].Content).Panels[1].Content;
         Assert.Equal(new[] { "System", "Operating Mode Operating Mode" }, controlChart.Groups.Select(g => g.Name));

@@ -76,7 +76,7 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
 			{
 				if (value < 0 || value > 2.0)
 				{
-					throw new ArgumentOutOfRangeException(OptimizationResources.RatioMustBeBetweenZeroAndTwo);
+					throw new ArgumentOutOfRangeException(nameof(value), OptimizationResources.RatioMustBeBetweenZeroAndTwo);
 				}
 
 				efficiencyRatio = value;

@@ -56,7 +56,7 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
             {
                 if (value < 0.0001 || value > 0.2)
                 {
-                    throw new ArgumentOutOfRangeException(OptimizationResources.InvalidComputePrecision);
+                    throw new ArgumentOutOfRangeException(nameof(value), OptimizationResources.InvalidComputePrecision);
                 }
 
                 this.computePrecision = value;

@@ -33,7 +33,7 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
 
             content.AppendLine(string.Empty);
 
-            int maxDataCollectionValues = values.Max(d => d.Values.Count);
+            int maxDataCollectionValues = values.Select(d => d.Values.Count).DefaultIfEmpty().Max();
             for (var dataLineIndex = 0; dataLineIndex < maxDataCollectionValues; dataLineIndex++)
             {
                 foreach (var dataItem in values)

@@ -57,7 +57,7 @@ public sealed class DataEditRegulatorItem : DataEditFormItem
     public override IReadOnlyList<TimeSeriesBase> GetTimeSeriesToCopy()
     {
         var result = GetSeriesForRegulator(this.Regulator);
-        result.AddRange([this.Regulator.ControlOperatingModeTimeSeries]);
+        result.AddRange(this.Regulator == null ? [] : [this.Regulator.ControlOperatingModeTimeSeries]);
 
         return result;
     }
@@ -70,7 +70,7 @@ public sealed class DataEditRegulatorItem : DataEditFormItem
 
         return new List<(ScalarTimeSeries, int?)>
         {
-            (this.Regulator.ControlOperatingModeTimeSeries, this.Regulator?.GetModeValueFromTimeSeries(timeSeries))
+            (this.Regulator?.ControlOperatingModeTimeSeries, this.Regulator?.GetModeValueFromTimeSeries(timeSeries))
         };
     }
 

@@ -35,7 +35,8 @@ namespace FendaVia.Influx.GlobalControl.Execution
 				return false;
 			}
 			else if (this.ControlFlowDataSamples != null && obj.ControlFlowDataSamples != null
-					&& this.ControlFlowDataSamples.Length != obj.ControlFlowDataSamples.Length)
+					&& (this.ControlFlowDataSamples.Length != obj.ControlFlowDataSamples.Length
+						|| !this.ControlFlowDataSamples.Select(s => (s.Time, s.Value)).SequenceEqual(obj.ControlFlowDataSamples.Select(s => (s.Time, s.Value)))))
 			{
 				return false;
 			}

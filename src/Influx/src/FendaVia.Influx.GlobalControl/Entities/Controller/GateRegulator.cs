@@ -168,7 +168,7 @@ namespace FendaVia.Influx.GlobalControl
             chart.CreateGroup(EntitiesResources.PositionChartGroup)
                 .AddTimeSeries(Gate.GatePositionTimeSeries)
                 .AddTimeSeries(ControlPositionPercentTimeSeries)
-                .AddTimeSeries(ControlPositionPercentTimeSeries, ChartDataStyleType.Step);
+                .AddTimeSeries(StaticSettings.ControlPositionPercentTimeSeries, ChartDataStyleType.Step);
         }
     }
 }
