@@ -22,16 +22,16 @@ namespace FendaVia.Influx.GlobalControl.Execution
 
         #endregion
 
-        public override bool ValuesAreEquals(RegulatorSetPoint obj)
+        public override bool ValuesAreEquals(RegulatorSetpoint obj)
         {
             if (!base.ValuesAreEquals(obj))
             {
                 return false;
             }
 
-            var gobj = (GateRegulatorSetpoint)obj;
+            var gateSetpoint = (GateRegulatorSetpoint)obj;
 
-            if (this.ControlPositionPercentValue != gobj.ControlPositionPercentValue)
+            if (this.ControlPositionPercentValue != gateSetpoint.ControlPositionPercentValue)
             {
                 return false;
             }

@@ -15,7 +15,7 @@ namespace FendaVia.Influx.GlobalControl.Execution
 
         private readonly GlobalControlModel model;
         private int setPointNumber;
-        private readonly List<RegulatorSetPoint> regulators = new List<RegulatorSetPoint>();
+        private readonly List<RegulatorSetpoint> regulators = new List<RegulatorSetpoint>();
 
         #endregion
 
@@ -39,7 +39,7 @@ namespace FendaVia.Influx.GlobalControl.Execution
         /// <summary>
         /// Execute le modèle 
         /// </summary>
-        public IReadOnlyList<RegulatorSetPoint> Execute(IInfluxTaskExecutionContext context)
+        public IReadOnlyList<RegulatorSetpoint> Execute(IInfluxTaskExecutionContext context)
         {
             Interlocked.CompareExchange(ref this.setPointNumber, 0, int.MaxValue - 2);
             Interlocked.Increment(ref this.setPointNumber);

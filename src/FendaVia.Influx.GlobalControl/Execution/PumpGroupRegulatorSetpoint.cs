@@ -17,7 +17,7 @@ namespace FendaVia.Influx.GlobalControl.Execution
 
 		public Collection<GlobalControlModelPumpGroupSettingMode> Modes { get; private set; }
 
-		public override bool ValuesAreEquals(RegulatorSetPoint obj)
+		public override bool ValuesAreEquals(RegulatorSetpoint obj)
 		{
 			// Comparaison de la base
 			if (!base.ValuesAreEquals(obj))

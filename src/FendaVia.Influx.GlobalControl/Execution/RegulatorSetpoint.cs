@@ -2,9 +2,9 @@ using FendaVia.Em2s.TimeSeries;
 
 namespace FendaVia.Influx.GlobalControl.Execution
 {
-	internal class RegulatorSetPoint
+	internal class RegulatorSetpoint
 	{
-		public RegulatorSetPoint(Regulator regulator)
+		public RegulatorSetpoint(Regulator regulator)
 		{
 			this.InnerRegulator = regulator;
 		}
@@ -19,7 +19,7 @@ namespace FendaVia.Influx.GlobalControl.Execution
 
 		public double? ControlUpstreamWaterLevelValue { get; set; }
 
-		public virtual bool ValuesAreEquals(RegulatorSetPoint obj)
+		public virtual bool ValuesAreEquals(RegulatorSetpoint obj)
 		{
 			// Valeurs simples
 			if (this.ControlFlowValue != obj.ControlFlowValue ||

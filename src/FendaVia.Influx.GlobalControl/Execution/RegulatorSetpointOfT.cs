@@ -1,6 +1,6 @@
 namespace FendaVia.Influx.GlobalControl.Execution
 {
-	internal class RegulatorSetpoint<T> : RegulatorSetPoint where T : Regulator
+	internal class RegulatorSetpoint<T> : RegulatorSetpoint where T : Regulator
 	{
 		public RegulatorSetpoint(T regulator) : base(regulator)
 		{
