@@ -47,12 +47,12 @@ public class GlobalControlController : ControllerBase
     [HttpGet("strategies")]
     public StrategiesResult GetStrategies(string objectId)
     {
-        var collectionSystemId = objectId.ParseGuidId(nameof(objectId));
-        var collectionSystem = this.entityStore.GetEntity<GlobalControlState>(collectionSystemId);
+        var globalControlStateId = objectId.ParseGuidId(nameof(objectId));
+        var globalControlState = this.entityStore.GetEntity<GlobalControlState>(globalControlStateId);
         return new StrategiesResult()
         {
-            Strategies = collectionSystem.AvailableStrategies.ToList(),
-            EnableChangeStrategy = this.authorizationChecker.HasPermissionOnAreaChildren(hierarchyService, Guid.Parse(objectId), InfluxHierarchicalPermissions.GlobalControlManager)
+            Strategies = globalControlState.AvailableStrategies.ToList(),
+            EnableChangeStrategy = this.authorizationChecker.HasPermissionOnAreaChildren(hierarchyService, globalControlStateId, InfluxHierarchicalPermissions.GlobalControlManager)
         };
     }
 
@@ -64,15 +64,15 @@ public class GlobalControlController : ControllerBase
     [Grant("GlobalControlManager")]
     public void ChangeStrategy(string objectId, [FromBody] ChangeStrategyQuery query)
     {
-        var collectionSystemId = objectId.ParseGuidId(nameof(objectId));
-        var collectionSystem = this.entityStore.GetEntity<GlobalControlState>(collectionSystemId);
+        var globalControlStateId = objectId.ParseGuidId(nameof(objectId));
+        var globalControlState = this.entityStore.GetEntity<GlobalControlState>(globalControlStateId);
 
 
         if (!query.SystemStatus)
-            this.globalControlManager.TurnOffGlobalControl(collectionSystem);
+            this.globalControlManager.TurnOffGlobalControl(globalControlState);
         else if (query.AutomaticSwitch)
-            this.globalControlManager.TurnOnAutomaticSwitch(collectionSystem);
+            this.globalControlManager.TurnOnAutomaticSwitch(globalControlState);
         else
-            this.globalControlManager.SaveUserStrategy(collectionSystem, query.StrategyCode);
+            this.globalControlManager.SaveUserStrategy(globalControlState, query.StrategyCode);
     }
 }

@@ -95,13 +95,13 @@ namespace FendaVia.Influx.GlobalControl.Execution
 				this.SaveValueToTimeSeries(dispatcher, time, gateSetpoint.Regulator.ControlDownstreamWaterLevelTimeSeries, gateSetpoint.ControlDownstreamWaterLevelValue);
 				this.SaveValueToTimeSeries(dispatcher, time, gateSetpoint.Regulator.ControlUpstreamWaterLevelTimeSeries, gateSetpoint.ControlUpstreamWaterLevelValue);
 
-				var dataSample = InfluxDataSampleHelper.CreateRaw(time, (double)gateSetpoint.OperatingMode, true, DataSampleQuality.Unknown);
-				gateSetpoint.Regulator.ControlOperatingModeTimeSeries.Source.SaveDataSample(dataSample);
-				dispatcher.AppendObservedAndForecastCompute(new List<DataSample<double>>() { dataSample }, time, gateSetpoint.Regulator.ControlOperatingModeTimeSeries);
+				var operatingModeSample = InfluxDataSampleHelper.CreateRaw(time, (double)gateSetpoint.OperatingMode, true, DataSampleQuality.Unknown);
+				gateSetpoint.Regulator.ControlOperatingModeTimeSeries.Source.SaveDataSample(operatingModeSample);
+				dispatcher.AppendObservedAndForecastCompute(new List<DataSample<double>>() { operatingModeSample }, time, gateSetpoint.Regulator.ControlOperatingModeTimeSeries);
 
-				var dataSample2 = InfluxDataSampleHelper.CreateRaw(time, (double)this.setPointNumber, true, DataSampleQuality.Unknown);
-				gateSetpoint.Regulator.SetPointSequenceNumberTimeSeries.Source.SaveDataSample(dataSample2);
-				dispatcher.AppendObservedAndForecastCompute(new List<DataSample<double>>() { dataSample2 }, time, gateSetpoint.Regulator.SetPointSequenceNumberTimeSeries);
+				var sequenceNumberSample = InfluxDataSampleHelper.CreateRaw(time, this.setPointNumber, true, DataSampleQuality.Unknown);
+				gateSetpoint.Regulator.SetPointSequenceNumberTimeSeries.Source.SaveDataSample(sequenceNumberSample);
+				dispatcher.AppendObservedAndForecastCompute(new List<DataSample<double>>() { sequenceNumberSample }, time, gateSetpoint.Regulator.SetPointSequenceNumberTimeSeries);
 			}
 		}
 
@@ -123,13 +123,13 @@ namespace FendaVia.Influx.GlobalControl.Execution
 				this.SaveValueToTimeSeries(dispatcher, time, pumpGroupSetpoint.Regulator.ControlUpstreamWaterLevelTimeSeries, pumpGroupSetpoint.ControlUpstreamWaterLevelValue);
 				this.SaveValueToTimeSeries(dispatcher, time, pumpGroupSetpoint.Regulator.ControlPumpingScaleTimeSeries, pumpGroupSetpoint.ControlPumpingScaleValue);
 
-				var dataSample = InfluxDataSampleHelper.CreateRaw(time, (double)pumpGroupSetpoint.OperatingMode, true, DataSampleQuality.Unknown);
-				pumpGroupSetpoint.Regulator.ControlOperatingModeTimeSeries.Source.SaveDataSample(dataSample);
-				dispatcher.AppendObservedAndForecastCompute(new List<DataSample<double>>() { dataSample }, time, pumpGroupSetpoint.Regulator.ControlOperatingModeTimeSeries);
+				var operatingModeSample = InfluxDataSampleHelper.CreateRaw(time, (double)pumpGroupSetpoint.OperatingMode, true, DataSampleQuality.Unknown);
+				pumpGroupSetpoint.Regulator.ControlOperatingModeTimeSeries.Source.SaveDataSample(operatingModeSample);
+				dispatcher.AppendObservedAndForecastCompute(new List<DataSample<double>>() { operatingModeSample }, time, pumpGroupSetpoint.Regulator.ControlOperatingModeTimeSeries);
 
-				var dataSample2 = InfluxDataSampleHelper.CreateRaw(time, (double)this.setPointNumber, true, DataSampleQuality.Unknown);
-				pumpGroupSetpoint.Regulator.SetPointSequenceNumberTimeSeries.Source.SaveDataSample(dataSample2);
-				dispatcher.AppendObservedAndForecastCompute(new List<DataSample<double>>() { dataSample2 }, time, pumpGroupSetpoint.Regulator.SetPointSequenceNumberTimeSeries);
+				var sequenceNumberSample = InfluxDataSampleHelper.CreateRaw(time, this.setPointNumber, true, DataSampleQuality.Unknown);
+				pumpGroupSetpoint.Regulator.SetPointSequenceNumberTimeSeries.Source.SaveDataSample(sequenceNumberSample);
+				dispatcher.AppendObservedAndForecastCompute(new List<DataSample<double>>() { sequenceNumberSample }, time, pumpGroupSetpoint.Regulator.SetPointSequenceNumberTimeSeries);
 			}
 		}
 
@@ -154,6 +154,6 @@ namespace FendaVia.Influx.GlobalControl.Execution
 		private int setPointNumber = 0;
 		private readonly GlobalControlModel model;
 
-		private IReadOnlyList<RegulatorSetPoint> previousResultSet = new List<RegulatorSetPoint>();
+		private IReadOnlyList<RegulatorSetpoint> previousResultSet = new List<RegulatorSetpoint>();
 	}
 }

@@ -81,41 +81,41 @@ namespace FendaVia.Influx.GlobalControl.Execution
 		{
 			OptimizationModelTask.TraceSource.TraceVerbose(EntitiesResources.PreparingModelInputData);
 
-			var rn = executableModel.RootDomain.RootNode;
+			var rootNode = executableModel.RootDomain.RootNode;
 
-			rn.TargetFlow.AddDataSamples(
+			rootNode.TargetFlow.AddDataSamples(
 				this.model.Output.TargetFlowTimeSeries.GetValidDataSamples(startInfo.StartTime, startInfo.EndTime, true));
 
-			rn.Flow.Current.AddDataSamples(
+			rootNode.Flow.Current.AddDataSamples(
 				this.model.Output.ModeledFlowTimeSeries.GetBestValidDataSamples(startInfo.StartTime, startInfo.EndTime, true));
 
-			foreach (var lv2Pass in this.model.Regulators)
+			foreach (var modelRegulator in this.model.Regulators)
 			{
-				var regulator = executableModel.Entities.OfType<FendaVia.Influx.GlobalControl.Optimization.Engine.Regulator>().Single(r => r.Id == lv2Pass.ModelIdentifier);
+				var regulator = executableModel.Entities.OfType<FendaVia.Influx.GlobalControl.Optimization.Engine.Regulator>().Single(r => r.Id == modelRegulator.ModelIdentifier);
 
 				regulator.CurrentFlow.AddDataSamples(
-					lv2Pass.ModeledFlowTimeSeries.GetBestValidDataSamples(startInfo.StartTime, startInfo.EndTime, true));
+					modelRegulator.ModeledFlowTimeSeries.GetBestValidDataSamples(startInfo.StartTime, startInfo.EndTime, true));
 
-				if (lv2Pass.Regulator.MaximumAdmissibleFlow != null)
+				if (modelRegulator.Regulator.MaximumAdmissibleFlow != null)
 				{
 					regulator.MaximumRegulationFlow.AddDataSamples(
-						lv2Pass.Regulator.MaximumAdmissibleFlow.GetBestValidDataSamples(startInfo.StartTime, startInfo.EndTime, true));
+						modelRegulator.Regulator.MaximumAdmissibleFlow.GetBestValidDataSamples(startInfo.StartTime, startInfo.EndTime, true));
 				}
 
-				if (lv2Pass.Regulator.MinimumAdmissibleFlow != null)
+				if (modelRegulator.Regulator.MinimumAdmissibleFlow != null)
 				{
 					regulator.MinimumRegulationFlow.AddDataSamples(
-						lv2Pass.Regulator.MinimumAdmissibleFlow.GetBestValidDataSamples(startInfo.StartTime, startInfo.EndTime, true));
+						modelRegulator.Regulator.MinimumAdmissibleFlow.GetBestValidDataSamples(startInfo.StartTime, startInfo.EndTime, true));
 				}
 
-				if (lv2Pass.EfficiencyRatioTimeSeries != null)
+				if (modelRegulator.EfficiencyRatioTimeSeries != null)
 				{
-					regulator.EfficiencyRatio = lv2Pass.EfficiencyRatioTimeSeries.GetValidDataSample(startInfo.StartTime)?.Value ?? regulator.EfficiencyRatio;
+					regulator.EfficiencyRatio = modelRegulator.EfficiencyRatioTimeSeries.GetValidDataSample(startInfo.StartTime)?.Value ?? regulator.EfficiencyRatio;
 				}
 
-				if (lv2Pass.Regulator.SystemAvailableTimeSeries != null)
+				if (modelRegulator.Regulator.SystemAvailableTimeSeries != null)
 				{
-					var systemAvailable = lv2Pass.Regulator.SystemAvailableTimeSeries.GetValidDataSample(startInfo.StartTime);
+					var systemAvailable = modelRegulator.Regulator.SystemAvailableTimeSeries.GetValidDataSample(startInfo.StartTime);
 
 					if (systemAvailable != null && systemAvailable.Value != 1)
 					{
@@ -135,8 +135,8 @@ namespace FendaVia.Influx.GlobalControl.Execution
 				{
 					foreach (var priority in domain.Priorities)
 					{
-						var reg = executableDomain.Entities.OfType<FendaVia.Influx.GlobalControl.Optimization.Engine.Regulator>().Single(r => r.Id == priority.RegulatorIdentifier);
-						executableDomain.RegulatorPriorities.Add(new FendaVia.Influx.GlobalControl.Optimization.Engine.RegulatorPriority(reg, priority.Percentage));
+						var regulator = executableDomain.Entities.OfType<FendaVia.Influx.GlobalControl.Optimization.Engine.Regulator>().Single(r => r.Id == priority.RegulatorIdentifier);
+						executableDomain.RegulatorPriorities.Add(new FendaVia.Influx.GlobalControl.Optimization.Engine.RegulatorPriority(regulator, priority.Percentage));
 					}
 				}
 			}
