@@ -13,7 +13,7 @@ using FendaVia.Influx.TimeSeries;
 
 namespace FendaVia.Influx.GlobalControl;
 
-[DataContract(Name = nameof(Regulator), Namespace = "http://schemas.fendavia.example/influx/GlobalControl/1.0.0")]
+[DataContract(Name = nameof(Regulator), Namespace = Consts.DataContractNamespace)]
 public abstract partial class Regulator : PlantEntity
 {
     protected Regulator()
@@ -288,7 +288,7 @@ public abstract partial class Regulator : PlantEntity
     protected void CreateOperatingChartGroup(Chart chart)
     {
         var operatingModeGroup = chart.CreateGroup(EntitiesResources.OperatingModeChartGroup);
-        operatingModeGroup.AddTimeSeries(PlcOperatingModeTimeSeries, dataStyle: ChartDataStyleType.Measured, serieType: ChartSerieType.StepLine, color: "", legendStyleFormat: "", extendLastValue: true); ;
+        operatingModeGroup.AddTimeSeries(PlcOperatingModeTimeSeries, dataStyle: ChartDataStyleType.Measured, serieType: ChartSerieType.StepLine, color: "", legendStyleFormat: "", extendLastValue: true);
     }
     
     protected void CreateFlowChartGroup(Chart chart, ScalarTimeSeries entityFlowTimeSeries)
@@ -343,7 +343,7 @@ public abstract partial class Regulator : PlantEntity
         operatingModeGroup.AddTimeSeries(PlcOperatingModeTimeSeries, dataStyle: ChartDataStyleType.Measured, serieType: ChartSerieType.StepLine, color: "", legendStyleFormat: "");
     }
 
-    protected Chart AddGdSectionContent(EntityDetailsSection gdDetailsSection)
+    protected Chart AddGlobalControlSectionContent(EntityDetailsSection globalControlSection)
     {
         var timeSeries = new List<ScalarTimeSeries>
         {
@@ -352,7 +352,7 @@ public abstract partial class Regulator : PlantEntity
             SetPointSequenceNumberTimeSeries,
         };
         
-        var stackPanel = gdDetailsSection.CreateStackPanel()
+        var stackPanel = globalControlSection.CreateStackPanel()
                                               .WithHorizontalDirection()
                                               .WithScroll(false);
 
@@ -426,9 +426,9 @@ public abstract partial class Regulator : PlantEntity
     
     private void PopulateGlobalControlTab(EntityDetails details)
     {
-        var gdDetailsSection = details.CreateNewSection(EntitiesResources.GlobalControlTab, 0);
+        var globalControlSection = details.CreateNewSection(EntitiesResources.GlobalControlTab, 0);
 
-        var chart = AddGdSectionContent(gdDetailsSection);
+        var chart = AddGlobalControlSectionContent(globalControlSection);
         CreateGlobalControlSystemChartGroup(chart);
         CreateOperatingModeChartGroup(chart);
     }
