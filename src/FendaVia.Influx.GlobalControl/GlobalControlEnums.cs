@@ -1,9 +1,10 @@
 using FendaVia.Em2s;
 using System.Runtime.Serialization;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl
 {
-    [DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+    [DataContract(Namespace = Constants.GlobalControlNamespace)]
     [LocalizableDisplayName(typeof(EntitiesResources), "GateRegulatorOperatingMode")]
     public enum GateRegulatorOperatingMode
     {
@@ -46,7 +47,7 @@ namespace FendaVia.Influx.GlobalControl
     /// <summary>
     /// Type of operation that can be performed on a pump group regulator.
     /// </summary>
-    [DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+    [DataContract(Namespace = Constants.GlobalControlNamespace)]
     [LocalizableDisplayName(typeof(EntitiesResources), "PumpGroupRegulatorOperatingMode")]
     public enum PumpGroupRegulatorOperatingMode
     {

@@ -13,10 +13,11 @@ using System.Collections.ObjectModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl
 {
-    [DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+    [DataContract(Namespace = Constants.GlobalControlNamespace)]
     [LocalizableDisplayName(typeof(EntitiesResources), nameof(EntitiesResources.GlobalControlModel))]
     public class GlobalControlModel : Model, ITriggeredTask
     {

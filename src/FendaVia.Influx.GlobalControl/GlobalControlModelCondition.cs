@@ -5,10 +5,11 @@ using FendaVia.Em2s.TimeSeries;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl
 {
-    [DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0", Name = DataContractName)]
+    [DataContract(Namespace = Constants.GlobalControlNamespace, Name = DataContractName)]
     [LocalizableDisplayName(typeof(EntitiesResources), nameof(EntitiesResources.GlobalControlModelCondition))]
     public abstract class GlobalControlModelCondition : IContextualValidatableObject
     {

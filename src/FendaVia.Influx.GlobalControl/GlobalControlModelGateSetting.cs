@@ -2,12 +2,13 @@ using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
 using System.Collections.ObjectModel;
 using System.Runtime.Serialization;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl;
 /// <summary>
 /// Impostazione su un regolatore di apertura paratoia
 /// </summary>
-[DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+[DataContract(Namespace = Constants.GlobalControlNamespace)]
 [LocalizableDisplayName(typeof(EntitiesResources), "GlobalControlModelGateSetting")]
 public class GlobalControlModelGateSetting
 {

@@ -1,12 +1,13 @@
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
 using System.Runtime.Serialization;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl;
 /// <summary>
 /// Modalità di funzionamento
 /// </summary>
-[DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+[DataContract(Namespace = Constants.GlobalControlNamespace)]
 [LocalizableDisplayName(typeof(EntitiesResources), "GlobalControlModelGateSettingMode")]
 public class GlobalControlModelGateSettingMode : GlobalControlModelCondition
 {

@@ -1,12 +1,13 @@
 using FendaVia.Em2s;
 using FendaVia.Em2s.Configuration;
 using System.Runtime.Serialization;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl;
 /// <summary>
 /// Modello di ottimizzazione da applicare al verificarsi di una condizione
 /// </summary>
-[DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+[DataContract(Namespace = Constants.GlobalControlNamespace)]
 [LocalizableDisplayName(typeof(EntitiesResources), "GlobalControlModelOptimization")]
 public class GlobalControlModelOptimization : GlobalControlModelCondition, IContextualValidatableObject
 {

@@ -8,12 +8,13 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Runtime.Serialization;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl;
 /// <summary>
 /// Stato del GlobalControl
 /// </summary>
-[DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+[DataContract(Namespace = Constants.GlobalControlNamespace)]
 [LocalizableDisplayName(typeof(EntitiesResources), "GlobalControlState")]
 public class GlobalControlState : InfluxEntity, IGlobalControlState
 {

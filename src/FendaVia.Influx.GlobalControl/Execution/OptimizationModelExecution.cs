@@ -2,10 +2,11 @@ using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
 using FendaVia.Influx.Execution;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl.Execution
 {
-	[DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+	[DataContract(Namespace = Constants.GlobalControlNamespace)]
 	public class OptimizationModelExecution : ModelExecution<OptimizationModel>
 	{
 		public override bool UseFileStorage => true;

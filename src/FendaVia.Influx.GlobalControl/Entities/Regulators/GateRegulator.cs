@@ -11,10 +11,11 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using FendaVia.Influx.Entities.InletOutlet;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl
 {
-    [DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+    [DataContract(Namespace = Constants.GlobalControlNamespace)]
     [LocalizableDisplayName(typeof(EntitiesResources), nameof(EntitiesResources.GateRegulator))]
     public class GateRegulator : Regulator
     {

@@ -4,10 +4,11 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
 using FendaVia.Influx.TimeSeries;
+using FendaVia.Influx.GlobalControl.Resources;
 
 namespace FendaVia.Influx.GlobalControl
 {
-    [DataContract(Namespace = "http://schemas.fendavia.com/influx/GlobalControl/1.0.0")]
+    [DataContract(Namespace = Constants.GlobalControlNamespace)]
     [LocalizableDisplayName(typeof(EntitiesResources), nameof(EntitiesResources.GateRegulatorStaticSettings))]
     public class GateRegulatorStaticSettings : InfluxEntity
     {

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 namespace FendaVia.Influx.GlobalControl.Optimization.Model
 {
-    [DataContract(Namespace = "http://schemas.fendavia.com/influx/optimization/1.0.0")]
+    [DataContract(Namespace = OptimizationConsts.DataContractNamespace)]
     public class Conduit : Link
     {
         [DataMember]

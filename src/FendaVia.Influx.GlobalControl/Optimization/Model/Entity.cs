@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 
 namespace FendaVia.Influx.GlobalControl.Optimization.Model
 {
-    [DataContract(Name = "Entity", Namespace = "http://schemas.fendavia.com/influx/optimization/1.0.0")]
+    [DataContract(Name = "Entity", Namespace = OptimizationConsts.DataContractNamespace)]
     [KnownType("get_KnownTypes")]
     [DebuggerDisplay("{Id}")]
     public abstract class Entity
@@ -14,7 +14,7 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Model
                                            {
                                                typeof(ModelDomain),
                                                typeof(Node), typeof(Inlet), typeof(FinalOutput),
-                                               typeof(Conduit), typeof(GateRegulator), typeof(GateRegulator),
+                                               typeof(Conduit), typeof(GateRegulator),
                                                typeof(PumpRegulator), typeof(UnmanagedGate),
                                            };
 

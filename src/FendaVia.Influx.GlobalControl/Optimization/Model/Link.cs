@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 
 namespace FendaVia.Influx.GlobalControl.Optimization.Model
 {
-    [DataContract(Name = "Link", Namespace = "http://schemas.fendavia.com/influx/optimization/1.0.0")]
+    [DataContract(Name = "Link", Namespace = OptimizationConsts.DataContractNamespace)]
     public abstract class Link : Entity
     {
         [DataMember(Name = "UpstreamNode")] private string upstreamNodeId;

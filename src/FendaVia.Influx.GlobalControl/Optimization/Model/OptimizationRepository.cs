@@ -9,7 +9,7 @@ using FendaVia.Em2s;
 
 namespace FendaVia.Influx.GlobalControl.Optimization.Model
 {
-    [DataContract(Namespace = "http://schemas.fendavia.com/influx/optimization/1.0.0")]
+    [DataContract(Namespace = OptimizationConsts.DataContractNamespace)]
     public class OptimizationRepository
     {
         [DataMember(Name = "Entities")]

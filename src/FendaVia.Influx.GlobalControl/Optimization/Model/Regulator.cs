@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 
 namespace FendaVia.Influx.GlobalControl.Optimization.Model
 {
-    [DataContract(Name = "Regulator", Namespace = "http://schemas.fendavia.com/influx/optimization/1.0.0")]
+    [DataContract(Name = "Regulator", Namespace = OptimizationConsts.DataContractNamespace)]
     public abstract class Regulator : Link
     {
         protected Regulator()
