@@ -103,11 +103,11 @@ public class OptimizationModel : Model
 
     private void UpdateRegulatorList(OptimizationRepository repository)
     {
-        var modelRegulatorsNoUsed = Regulators.ToList();
+        var unusedModelRegulators = Regulators.ToList();
 
         foreach (var modelRegulator in repository.Entities.OfType<Optimization.Model.Regulator>())
         {
-            var r = modelRegulatorsNoUsed.SingleOrDefault(r => r.ModelIdentifier.Equals(modelRegulator.Id));
+            var r = unusedModelRegulators.SingleOrDefault(r => r.ModelIdentifier.Equals(modelRegulator.Id));
             if (r == null)
             {
                 r = new OptimizationModelRegulator();
@@ -115,13 +115,13 @@ public class OptimizationModel : Model
             }
             else
             {
-                modelRegulatorsNoUsed.Remove(r);
+                unusedModelRegulators.Remove(r);
             }
 
             r.ModelIdentifier = modelRegulator.Id;
         }
 
-        foreach (var regulator in modelRegulatorsNoUsed)
+        foreach (var regulator in unusedModelRegulators)
         {
             Regulators.Remove(regulator);
         }
@@ -129,11 +129,11 @@ public class OptimizationModel : Model
 
     private void UpdateDomainList(OptimizationRepository repository)
     {
-        var modelDomainNoUsed = Domains.ToList();
+        var unusedModelDomains = Domains.ToList();
 
         foreach (var modelDomain in repository.Entities.OfType<ModelDomain>())
         {
-            var r = modelDomainNoUsed.SingleOrDefault(r => r.DomainName.Equals(modelDomain.Id));
+            var r = unusedModelDomains.SingleOrDefault(r => r.DomainName.Equals(modelDomain.Id));
             if (r == null)
             {
                 r = new OptimizationModelDomain();
@@ -141,15 +141,15 @@ public class OptimizationModel : Model
             }
             else
             {
-                modelDomainNoUsed.Remove(r);
+                unusedModelDomains.Remove(r);
             }
 
             r.DomainName = modelDomain.Id;
         }
 
-        foreach (var regulator in modelDomainNoUsed)
+        foreach (var domain in unusedModelDomains)
         {
-            Domains.Remove(regulator);
+            Domains.Remove(domain);
         }
     }
 }

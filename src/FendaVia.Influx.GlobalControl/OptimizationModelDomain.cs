@@ -9,7 +9,7 @@ namespace FendaVia.Influx.GlobalControl;
 
 [DataContract(Namespace = Constants.GlobalControlNamespace)]
 [LocalizableDisplayName(typeof(EntitiesResources), nameof(EntitiesResources.OptimizationModelDomain))]
-public class OptimizationModelDomain()
+public class OptimizationModelDomain
 {
     [ConfigurationPersistable]
     [DataMember]

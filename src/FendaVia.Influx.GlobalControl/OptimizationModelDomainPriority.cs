@@ -8,7 +8,7 @@ namespace FendaVia.Influx.GlobalControl;
 
 [DataContract(Namespace = Constants.GlobalControlNamespace)]
 [LocalizableDisplayName(typeof(EntitiesResources), nameof(EntitiesResources.OptimizationModelDomainPriority))]
-public class OptimizationModelDomainPriority()
+public class OptimizationModelDomainPriority
 {
     [ConfigurationPersistable]
     [DataMember]

@@ -50,9 +50,9 @@ namespace FendaVia.Influx.GlobalControl.Optimization {
         /// <summary>
         ///   Recherche une chaîne localisée semblable à End solving problem of domain {0}.
         /// </summary>
-        internal static string EndSolveProblemOfSomain {
+        internal static string EndSolveProblemOfDomain {
             get {
-                return ResourceManager.GetString("EndSolveProblemOfSomain", resourceCulture);
+                return ResourceManager.GetString("EndSolveProblemOfDomain", resourceCulture);
             }
         }
         

@@ -1,5 +1,4 @@
 using System;
-using FendaVia.Influx.GlobalControl.Optimization.Engine;
 
 namespace FendaVia.Influx.GlobalControl.Optimization.Engine
 {

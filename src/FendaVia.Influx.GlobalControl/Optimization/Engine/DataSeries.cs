@@ -26,7 +26,6 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
 
         public DataSeries(IOptimizationModel model, Entity entity, string seriesName) : this(model, entity.Id + "." + seriesName)
         {
-            Name = entity.Id + "." + seriesName;
         }
 
         public string Name { get; private set; }

@@ -156,8 +156,8 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
 			{
 				if (allDataSeriesBySource == null)
 				{
-					var dataSeriesByProp1 = Entities.SelectMany(e => e.GetPropertiesInstances<Flow>()).SelectMany(f => f.AllComputedSeries);
-					allDataSeriesBySource = Entities.SelectMany(e => e.GetPropertiesInstances<DataSeriesBySource>()).Union(dataSeriesByProp1).ToList();
+					var flowComputedSeries = Entities.SelectMany(e => e.GetPropertiesInstances<Flow>()).SelectMany(f => f.AllComputedSeries);
+					allDataSeriesBySource = Entities.SelectMany(e => e.GetPropertiesInstances<DataSeriesBySource>()).Union(flowComputedSeries).ToList();
 				}
 
 				return allDataSeriesBySource;

@@ -31,7 +31,6 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
 
 		private void InitializeModel(Model.OptimizationRepository repository)
 		{
-			var allDomains = new List<Model.Entity>(repository.Entities).OfType<Model.ModelDomain>().ToList();
 			var rootDomain = Model.ModelDomain.GetRootDomain(repository.Entities);
 
 			RootDomain = ProcessDomain(rootDomain);
@@ -67,7 +66,6 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
 			{
 				var subDomain = ProcessDomain(subModelDomain);
 
-				var regulators = domain.Entities.OfType<Regulator>().ToList();
 				var regulator = domain.Entities.OfType<Regulator>().Where(r => r.UpstreamNode != null).Single(r => r.UpstreamNode.Id == subDomain.RootNode.Id);
 				regulator.SubDomain = subDomain;
 

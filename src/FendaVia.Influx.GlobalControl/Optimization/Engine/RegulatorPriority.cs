@@ -2,10 +2,10 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
 {
 	public class RegulatorPriority
 	{
-		public RegulatorPriority(Regulator regulator, double weight)
+		public RegulatorPriority(Regulator regulator, double percentage)
 		{
 			Regulator = regulator;
-			Percentage = weight;
+			Percentage = percentage;
 		}
 
 		public Regulator Regulator { get; private set; }

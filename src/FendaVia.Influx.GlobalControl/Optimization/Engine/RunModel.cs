@@ -115,7 +115,6 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
                 foreach (var time in startInfo.TimeSteps)
                 {
                     double currentFlow = regulator.CurrentFlow.GetValueOrDefault(time, 0.0);
-                    double? minimumFlow = regulator.GetMinimumFlow(time);
 
                     regulator.DeltaFlow.AddValue(time, (0.0 - currentFlow) * regulator.EfficiencyRatio);
 
@@ -179,12 +178,12 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
                 foreach (var time in startInfo.TimeSteps)
                 {
                     double flow = flowSetPoint.GetValue(time).Value;
-                    double delt = deltaFlow.GetValue(time).Value;
+                    double deltaFlowValue = deltaFlow.GetValue(time).Value;
 
                     double flowSetPointValue = flow;
 
-                    DateTime ttime = time + regulator.TransfertTimeToRegulationNode;
-                    double error = domain.RootNode.FinalDeltaFlow.GetValue(ttime).Value;
+                    DateTime regulationNodeTime = time + regulator.TransfertTimeToRegulationNode;
+                    double error = domain.RootNode.FinalDeltaFlow.GetValue(regulationNodeTime).Value;
 
                     if ((positiveRouting && error > this.computePrecision) || (!positiveRouting && error < -this.computePrecision))
                     {
@@ -193,10 +192,10 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
                         // Pour ne pas dépasser MaximumRegulationFlow or MinimumRegulationFlow, 
                         // on ajuste la variation pour que flowSetPointValue respecte les bornes.
                         flowSetPointValue = regulator.CorrectFlowToAllowedValues(time, flowSetPointValue, currentRegulatorPriority.Percentage);
-                        delt += (flowSetPointValue - flow);
+                        deltaFlowValue += (flowSetPointValue - flow);
                     }
 
-                    regulator.DeltaFlow.AddValue(time, delt);
+                    regulator.DeltaFlow.AddValue(time, deltaFlowValue);
                     regulator.FlowSetPoint.AddValue(time, flowSetPointValue);
                 }
 
@@ -209,7 +208,7 @@ namespace FendaVia.Influx.GlobalControl.Optimization.Engine
                 }
             }
 
-            TraceSource.TraceInformation(OptimizationResources.EndSolveProblemOfSomain.FormatCurrentCulture(domain.Name));
+            TraceSource.TraceInformation(OptimizationResources.EndSolveProblemOfDomain.FormatCurrentCulture(domain.Name));
 
             foreach (var subDomain in domain.SubDomains)
             {
