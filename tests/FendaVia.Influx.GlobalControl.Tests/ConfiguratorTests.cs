@@ -5,7 +5,7 @@ using Xunit;
 
 namespace FendaVia.Influx.GlobalControl.Tests;
 
-/// <summary>The host configurator calls the registered form and tree builders (J10).</summary>
+/// <summary>The host configurator calls the registered form and tree builders.</summary>
 public class ConfiguratorTests
 {
     [Fact]

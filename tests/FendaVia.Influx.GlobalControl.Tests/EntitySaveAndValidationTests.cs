@@ -7,7 +7,7 @@ using Xunit;
 
 namespace FendaVia.Influx.GlobalControl.Tests;
 
-/// <summary>The host saves and validates entities (J7).</summary>
+/// <summary>The host saves and validates entities.</summary>
 public class EntitySaveAndValidationTests
 {
     private static readonly InfluxEntitySaveChangesContext SaveContext = new InfluxEntitySaveChangesContext();

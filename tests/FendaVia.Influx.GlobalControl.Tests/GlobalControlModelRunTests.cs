@@ -7,7 +7,7 @@ using Xunit;
 
 namespace FendaVia.Influx.GlobalControl.Tests;
 
-/// <summary>The host scheduler's run of <see cref="GlobalControlModel"/> (J4) and the optimization it starts (J5).</summary>
+/// <summary>The host scheduler's run of <see cref="GlobalControlModel"/> and the optimization it starts.</summary>
 public class GlobalControlModelRunTests
 {
     private static readonly DateTime Now = DateTimeHelper.UtcNowInSeconds;

@@ -9,7 +9,7 @@ using Engine = FendaVia.Influx.GlobalControl.Optimization.Engine;
 
 namespace FendaVia.Influx.GlobalControl.Tests;
 
-/// <summary>The optimization engine's rules (J5) and the optimization network definition (J6).</summary>
+/// <summary>The optimization engine's rules and the optimization network definition.</summary>
 public class OptimizationTests
 {
     private static readonly DateTime Start = new DateTime(2026, 1, 1, 0, 0, 0, DateTimeKind.Utc);

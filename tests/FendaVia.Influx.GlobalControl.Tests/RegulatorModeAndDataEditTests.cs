@@ -5,7 +5,7 @@ using Xunit;
 
 namespace FendaVia.Influx.GlobalControl.Tests;
 
-/// <summary>The host's data-edit form item of a regulator (J11) and the operating-mode conversions (J12).</summary>
+/// <summary>The host's data-edit form item of a regulator and the operating-mode conversions.</summary>
 public class RegulatorModeAndDataEditTests
 {
     [Fact]

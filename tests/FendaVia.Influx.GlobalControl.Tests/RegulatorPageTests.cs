@@ -6,7 +6,7 @@ using Xunit;
 
 namespace FendaVia.Influx.GlobalControl.Tests;
 
-/// <summary>The host composes a regulator's page of the web client (J9).</summary>
+/// <summary>The host composes a regulator's page of the web client.</summary>
 public class RegulatorPageTests
 {
     [Fact]

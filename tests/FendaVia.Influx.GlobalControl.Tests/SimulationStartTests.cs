@@ -5,7 +5,7 @@ using Xunit;
 
 namespace FendaVia.Influx.GlobalControl.Tests;
 
-/// <summary>The host starts a simulation (J8).</summary>
+/// <summary>The host starts a simulation.</summary>
 public class SimulationStartTests
 {
     [Fact]
